@@ -96,7 +96,7 @@ public class LoadingController : MonoBehaviour {
 		}
 		// Placed directly below the ad: the ad's bottom y minus the bar height minus the offset.
 		barRef.pixelInset = new Rect(-barRef.texture.width*0.5f + Screen.width * 0.5f - visuals.BarRelativePos.x,
-		                             hAd.pixelInset.y + -barRef.texture.height - visuals.BarRelativePos.y,
+		                             hAd.pixelInset.y - barRef.texture.height - visuals.BarRelativePos.y,
 		                             barRef.texture.width,
 		                             barRef.texture.height);
 		
@@ -109,7 +109,7 @@ public class LoadingController : MonoBehaviour {
 		bar.texture = (hd ? visuals.statusHD : visuals.statusLD);
 		// Overwrites the serialized 477 with the real fillable width: overlay width minus the
 		// inset on both sides, e.g. 497 - 2*10 = 477.
-		visuals.MaxExpansionInPx = Mathf.RoundToInt(barRef.texture.width) - visuals.BarWidthInsetInPx * 2;
+		visuals.MaxExpansionInPx = barRef.texture.width - visuals.BarWidthInsetInPx * 2;
 		// Starts 1px wide at the left edge of the fillable span; Load() widens it from this
 		// origin.
 		origRect = bar.pixelInset = new Rect(barRef.pixelInset.x + barRef.pixelInset.width*0.5f - visuals.MaxExpansionInPx*0.5f,
@@ -160,7 +160,7 @@ public class LoadingController : MonoBehaviour {
 		
 		// The ad GameObject is found by the name given at creation; rename both together.
 		if(!enableHouseAds) {
-			Destroy(GameObject.Find("houseAd").gameObject);
+			Destroy(GameObject.Find("houseAd"));
 		}
 		
 		StartCoroutine(Load());

@@ -24,7 +24,6 @@ namespace UnityEngine {
 			transform = AddComponent<Transform>();
 			Engine.objects.Add(this);
 		}
-		public GameObject gameObject { get { return this; } }
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public T AddComponent<T>() where T : Component, new() {
