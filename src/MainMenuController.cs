@@ -91,17 +91,17 @@ public class MainMenuController : MonoBehaviour {
 		HideBaseGUI(false);
 		
 		// version tag
-		string backKeyLet;
+		string backLinkLetter;
 		switch(useBackLink) {
-		case BackLink.GooglePlay: backKeyLet = "G"; break;
-		case BackLink.SlideMe: backKeyLet = "S"; break;
-		case BackLink.QuasavioWebsite: backKeyLet = "HL"; break;
-		default: backKeyLet = "HL"; break;
+		case BackLink.GooglePlay: backLinkLetter = "G"; break;
+		case BackLink.SlideMe: backLinkLetter = "S"; break;
+		case BackLink.QuasavioWebsite: backLinkLetter = "HL"; break;
+		default: backLinkLetter = "HL"; break;
 		}
 		string hdld = loadHD ? "HD" : "LD";
 		
 		// Needs a scene object named "version" with a GUIText, otherwise this throws.
-		GameObject.Find("version").guiText.text = "v. " + version + backKeyLet + " " + hdld;
+		GameObject.Find("version").guiText.text = "v. " + version + backLinkLetter + " " + hdld;
 		
 		// get current settings
 		soundFxState = PlayerPrefs.GetInt("settings_sound_effects");
