@@ -11,7 +11,7 @@ using UnityEngine;
 
 public static class Host {
 	public static readonly List<string> events = new List<string>();
-	public static bool ended;
+	public static bool ended, noAds;
 	static int scale, cell;
 
 	/// <summary>Starts the app on an HD or LD screen with the saved keys ("key=value") of a device that has played before.</summary>
@@ -85,7 +85,8 @@ public static class Host {
 	static void Loader(bool isAmLoader) {
 		LoadingController loader = new GameObject("Loader").AddComponent<LoadingController>();
 		loader.isAmLoader = isAmLoader;
-		loader.houseAds = new LoadingController.HouseAd[3];
+		loader.enableHouseAds = !noAds;
+		loader.houseAds = new LoadingController.HouseAd[noAds ? 0 : 3];
 		for(int i = 0; i < loader.houseAds.Length; i++) {
 			loader.houseAds[i] = new LoadingController.HouseAd { name = "ad" + i, LD = Art("ad" + i + " LD", 400, 160), HD = Art("ad" + i + " HD", 800, 320) };
 		}
@@ -137,13 +138,14 @@ public static class Host {
 		return art;
 	}
 
-	/// <summary>hd|ld, then saved keys as key=value, then inputs: a number of frames to wait, esc, tap:NAME or tap:X,Y.</summary>
+	/// <summary>hd|ld, noads for a loader with house ads off and no ad art, saved keys as key=value, then inputs: a number of frames to wait, esc, tap:NAME or tap:X,Y.</summary>
 	public static void Main(string[] args) {
+		noAds = args.Contains("noads");
 		Boot(args[0] == "hd", args.Where(a => a.Contains("=")).ToArray());
 		Dictionary<string, object> before = new Dictionary<string, object>();
 		Frame();
 		Show("start", before);
-		foreach(string input in args.Skip(1).Where(a => !a.Contains("="))) {
+		foreach(string input in args.Skip(1).Where(a => !a.Contains("=") && a != "noads")) {
 			if(ended) break;
 			before = new Dictionary<string, object>(PlayerPrefs.saved);
 			int frames;

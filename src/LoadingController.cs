@@ -72,16 +72,20 @@ public class LoadingController : MonoBehaviour {
 		hAd.transform.localScale = new Vector3(0,0,1);
 		hAd.transform.position = new Vector3(0,0,10);
 		// Random.Range with int arguments excludes the max, so any index is valid; an empty
-		// houseAds array throws here even when enableHouseAds is false.
+		// houseAds array leaves the ad without a texture and size, so the bar goes to the top.
 		int rndAd = Random.Range(0, houseAds.Length);
-		hAd.texture = (hd ? houseAds[rndAd].HD : houseAds[rndAd].LD);
+		if(houseAds.Length > 0) {
+			hAd.texture = (hd ? houseAds[rndAd].HD : houseAds[rndAd].LD);
+		}
 		Texture ref_texture = hAd.texture;
+		int adWidth = (ref_texture != null ? ref_texture.width : 0);
+		int adHeight = (ref_texture != null ? ref_texture.height : 0);
 		// Centred horizontally and pinned to the top edge; pixel insets are measured from the
 		// bottom-left, so y = Screen.height - height.
-		hAd.pixelInset = new Rect(Screen.width * 0.5f - ref_texture.width * 0.5f,
-			Screen.height - ref_texture.height,
-			ref_texture.width,
-			ref_texture.height);
+		hAd.pixelInset = new Rect(Screen.width * 0.5f - adWidth * 0.5f,
+			Screen.height - adHeight,
+			adWidth,
+			adHeight);
 		
 		// create load bar reference
 		tmp = new GameObject("status_bar_overlay");
@@ -161,6 +165,7 @@ public class LoadingController : MonoBehaviour {
 		// The ad GameObject is found by the name given at creation; rename both together.
 		if(!enableHouseAds) {
 			Destroy(GameObject.Find("houseAd"));
+			clickRect = new Rect();
 		}
 		
 		StartCoroutine(Load());

@@ -101,5 +101,10 @@ public class LoaderTests {
 		Host.Frame();
 		Assert.Null(GameObject.Find("houseAd"));
 		Assert.Equal(withAds, Texture("status_bar_overlay").pixelInset);
+		Host.Boot(false);
+		Loader().enableHouseAds = false;
+		Loader().houseAds = new LoadingController.HouseAd[0];
+		Host.Wait(30);
+		Assert.Equal("level loaded: 2_Help", Host.events.Single());
 	}
 }
